@@ -7,14 +7,14 @@ namespace USBHIDConfig.Core.ViewModels
     using Avalonia.Threading;
     using NLog;
     using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
+    using ReactiveUI.SourceGenerators;
     using ZCHIDConfig;
     using ZCHIDConfig.commands;
     using ZCHIDConfig.interfaces;
     using ZCHIDConfig.settings;
     using ZCHIDConfig.utils;
 
-    public class MainWindowViewModel : BaseViewModel
+    public partial class MainWindowViewModel : BaseViewModel
     {
         public MainWindowViewModel(
             ILogger logger,
@@ -50,13 +50,13 @@ namespace USBHIDConfig.Core.ViewModels
         public ReactiveCommand<Unit, Unit> UploadConfig { get; }
 
         [Reactive]
-        public string Title { get; set; }
+        public partial string Title { get; set; }
 
         [Reactive]
-        public bool IsBusy { get; set; }
+        public partial bool IsBusy { get; set; }
 
         [Reactive]
-        public string BusyText { get; set; }
+        public partial string BusyText { get; set; }
 
         public MenuViewModel MenuViewModel { get; }
 

@@ -87,7 +87,8 @@ namespace USBHIDConfig.Core.ViewModels
             get => this.m_isMulti;
             set
             {
-                _ = Dispatcher.UIThread.InvokeAsync(() => this.RaiseAndSetIfChanged(ref this.m_isMulti, value));
+                this.m_isMulti = value;
+                _ = Dispatcher.UIThread.InvokeAsync(() => this.RaisePropertyChanged(nameof(this.IsMulti)));
                 if (value)
                 {
                     this.IsMifare = false;
@@ -100,7 +101,8 @@ namespace USBHIDConfig.Core.ViewModels
             get => this.m_isMifare;
             set
             {
-                _ = Dispatcher.UIThread.InvokeAsync(() => this.RaiseAndSetIfChanged(ref this.m_isMifare, value));
+                this.m_isMifare = value;
+                _ = Dispatcher.UIThread.InvokeAsync(() => this.RaisePropertyChanged(nameof(this.IsMifare)));
                 if (value)
                 {
                     this.IsMulti = false;

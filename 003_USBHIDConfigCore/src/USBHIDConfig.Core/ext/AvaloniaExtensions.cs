@@ -24,9 +24,9 @@ namespace USBHIDConfig.Avalonia.Ext
         /// <param name="areas"></param>
         /// <typeparam name="T"></typeparam>
         /// <returns></returns>
-        public static T LogToNLog<T>(this T builder, LogEventLevel level = LogEventLevel.Warning, params string[] areas) where T : AppBuilderBase<T>, new() 
+        public static AppBuilder LogToNLog(this AppBuilder builder, LogEventLevel level = LogEventLevel.Warning, params string[] areas)
         {
-            global::Avalonia.Logging.Logger.Sink = new NLogSink(Locator.Current.GetService<NLog.ILogger>(), areas);
+            global::Avalonia.Logging.Logger.Sink = new NLogSink(Locator.Current.GetService<NLog.ILogger>(), areas) { MinimumLevel = level };
             return builder;
         }
     }
@@ -35,6 +35,9 @@ namespace USBHIDConfig.Avalonia.Ext
     {
         private readonly IList<string> m_areas;
         private readonly NLog.ILogger m_logger;
+
+        /// <summary>Avalonia's events below this level are left out.</summary>
+        public LogEventLevel MinimumLevel { get; init; }
 
         /// <summary>
         /// NLog sink constructor.
@@ -47,10 +50,20 @@ namespace USBHIDConfig.Avalonia.Ext
             this.m_areas = areas;
         }
 
-        
+        /// <summary>Avalonia's level names (Verbose, Information, Warning...) as NLog's.</summary>
+        private static NLog.LogLevel ToNLog(LogEventLevel level) => level switch
+        {
+            LogEventLevel.Verbose => NLog.LogLevel.Trace,
+            LogEventLevel.Debug => NLog.LogLevel.Debug,
+            LogEventLevel.Information => NLog.LogLevel.Info,
+            LogEventLevel.Warning => NLog.LogLevel.Warn,
+            LogEventLevel.Error => NLog.LogLevel.Error,
+            _ => NLog.LogLevel.Fatal,
+        };
+
         public bool IsEnabled(LogEventLevel level, string area)
         {
-            return m_logger.IsEnabled(NLog.LogLevel.FromString(level.ToString())) && (m_areas?.Contains(area) ?? true);
+            return level >= MinimumLevel && m_logger.IsEnabled(ToNLog(level)) && (m_areas == null || m_areas.Count == 0 || m_areas.Contains(area));
         }
 
         
@@ -58,7 +71,7 @@ namespace USBHIDConfig.Avalonia.Ext
         {
             if (IsEnabled(level, area))
             {
-                m_logger.Log(NLog.LogLevel.FromString(level.ToString()), messageTemplate);
+                m_logger.Log(ToNLog(level), messageTemplate);
             }
         }
 
@@ -67,7 +80,7 @@ namespace USBHIDConfig.Avalonia.Ext
         {
             if (IsEnabled(level, area))
             {
-                m_logger.Log(NLog.LogLevel.FromString(level.ToString()), messageTemplate, propertyValue0);
+                m_logger.Log(ToNLog(level), messageTemplate, propertyValue0);
             }
         }
 
@@ -76,7 +89,7 @@ namespace USBHIDConfig.Avalonia.Ext
         {
             if (IsEnabled(level, area))
             {
-                m_logger.Log(NLog.LogLevel.FromString(level.ToString()), messageTemplate, propertyValue0, propertyValue1);
+                m_logger.Log(ToNLog(level), messageTemplate, propertyValue0, propertyValue1);
             }
         }
 
@@ -85,7 +98,7 @@ namespace USBHIDConfig.Avalonia.Ext
         {
             if (IsEnabled(level, area))
             {
-                m_logger.Log(NLog.LogLevel.FromString(level.ToString()), messageTemplate, propertyValue0, propertyValue1, propertyValue2);
+                m_logger.Log(ToNLog(level), messageTemplate, propertyValue0, propertyValue1, propertyValue2);
             }
         }
 
@@ -94,7 +107,7 @@ namespace USBHIDConfig.Avalonia.Ext
         {
             if (IsEnabled(level, area))
             {
-                m_logger.Log(NLog.LogLevel.FromString(level.ToString()), messageTemplate, propertyValues);
+                m_logger.Log(ToNLog(level), messageTemplate, propertyValues);
             }
         }
     }

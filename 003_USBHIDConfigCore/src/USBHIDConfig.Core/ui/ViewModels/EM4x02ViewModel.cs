@@ -4,7 +4,7 @@ using System.Reactive;
 
 using NLog;
 
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 
 using Splat;
 
@@ -17,16 +17,16 @@ using ZCHIDConfig.settings;
 
 namespace USBHIDConfig.Core.ViewModels
 {
-    public class EM4x02ViewModel : TagBaseViewModel, IDeviceSettings
+    public partial class EM4x02ViewModel : TagBaseViewModel, IDeviceSettings
     {
         public EM4x02ViewModel(NLog.ILogger logger) : base(logger)
         {
-            BeginIndex = 0;
+            BeginIndex = 1;
             EndIndex = 4;
             Logger.Trace($"Create {GetType().Name}");
         }
 
-        [Reactive] public bool MagicTronEnabled { get; set; }
+        [Reactive] public partial bool MagicTronEnabled { get; set; }
 
         public void ReadDeviceSettings()
         {
@@ -66,10 +66,10 @@ namespace USBHIDConfig.Core.ViewModels
                             MagicTronEnabled = Convert.ToBoolean(HidCmd.Value);
                             break;
                         case TagOptions.EM4x02.BEGIN_INDEX:
-                            BeginIndex = HidCmd.Value;
+                            BeginIndex = HidCmd.Value + 1;
                             break;
                         case TagOptions.EM4x02.END_INDEX:
-                            EndIndex = HidCmd.Value;
+                            EndIndex = HidCmd.Value + 1;
                             break;
                         default:
                             Logger.Error($"Option {HidCmd.Option} not known.");

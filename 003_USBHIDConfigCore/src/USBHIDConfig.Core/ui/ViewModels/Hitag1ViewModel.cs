@@ -4,7 +4,7 @@ using System.Reactive;
 
 using NLog;
 
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 
 using Splat;
 
@@ -17,14 +17,14 @@ using ZCHIDConfig.settings;
 
 namespace USBHIDConfig.Core.ViewModels
 {
-    public class Hitag1ViewModel : TagBaseViewModel, IDeviceSettings
+    public partial class Hitag1ViewModel : TagBaseViewModel, IDeviceSettings
     {
         public Hitag1ViewModel(NLog.ILogger logger) : base(logger)
         {
             Logger.Trace($"Create {GetType().Name}");
         }
 
-        [Reactive] public bool ReverseBytesEnabled { get; set; }
+        [Reactive] public partial bool ReverseBytesEnabled { get; set; }
 
         public void ReadDeviceSettings()
         {
@@ -64,10 +64,10 @@ namespace USBHIDConfig.Core.ViewModels
                             ReverseBytesEnabled = Convert.ToBoolean(HidCmd.Value);
                             break;
                         case TagOptions.Hitag1.BEGIN_INDEX:
-                            BeginIndex = HidCmd.Value;
+                            BeginIndex = HidCmd.Value + 1;
                             break;
                         case TagOptions.Hitag1.END_INDEX:
-                            EndIndex = HidCmd.Value;
+                            EndIndex = HidCmd.Value + 1;
                             break;
                         default:
                             Logger.Error($"Option {HidCmd.Option} not known.");

@@ -4,7 +4,7 @@ using System.Reactive;
 
 using NLog;
 
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 
 using Splat;
 
@@ -17,7 +17,7 @@ using ZCHIDConfig.settings;
 
 namespace USBHIDConfig.Core.ViewModels
 {
-    public class Hitag2ViewModel : TagBaseViewModel, IDeviceSettings
+    public partial class Hitag2ViewModel : TagBaseViewModel, IDeviceSettings
     {
         public Hitag2ViewModel(NLog.ILogger logger) : base(logger)
         {
@@ -26,7 +26,7 @@ namespace USBHIDConfig.Core.ViewModels
 
         private bool m_reverseBytesEnabled;
 
-        [Reactive] public bool ReverseBytesEnabled { get; set; }
+        [Reactive] public partial bool ReverseBytesEnabled { get; set; }
 
         private bool m_prependFamilyIdEnabled;
 
@@ -69,10 +69,10 @@ namespace USBHIDConfig.Core.ViewModels
                             ReverseBytesEnabled = Convert.ToBoolean(HidCmd.Value);
                             break;
                         case TagOptions.Hitag2.BEGIN_INDEX:
-                            BeginIndex = HidCmd.Value;
+                            BeginIndex = HidCmd.Value + 1;
                             break;
                         case TagOptions.Hitag2.END_INDEX:
-                            EndIndex = HidCmd.Value;
+                            EndIndex = HidCmd.Value + 1;
                             break;
                         default:
                             Logger.Error($"Option {HidCmd.Option} not known.");

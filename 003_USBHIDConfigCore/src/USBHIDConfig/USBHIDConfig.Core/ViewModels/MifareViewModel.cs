@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using USBHIDConfig.Core.Interfaces;
 using USBHIDConfig.Core.Model;
 using ZCHIDConfig;
@@ -11,6 +11,7 @@ using ZCHIDConfig.interfaces;
 using ZCHIDConfig.settings;
 using Splat;
 using NLog;
+using ILogger = NLog.ILogger;
 
 namespace USBHIDConfig.Core.ViewModels;
 

@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Autofac;
 using NLog;
+using ILogger = NLog.ILogger;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using Splat;
 using USBHIDConfig.Core.Model;
 using ZCHIDConfig;
@@ -13,7 +14,7 @@ using ZCHIDConfig.settings;
 
 namespace USBHIDConfig.Core.ViewModels
 {
-    public class OutputFormatViewModel : BaseViewModel
+    public partial class OutputFormatViewModel : BaseViewModel
     {
         private int m_buzzerTime;
         private KeyboardLayout m_selectedKeyboardLayout;
@@ -104,11 +105,11 @@ namespace USBHIDConfig.Core.ViewModels
             set => this.RaiseAndSetIfChanged(ref m_buzzerTime, value);
         }
 
-        [Reactive] public bool IsDoubleOutputEnabled { get; set; }
-        [Reactive] public bool IsTagFamilyEnabled { get; set; }
-        [Reactive] public bool IsLeadingZeroDisabled { get; set; }
-        [Reactive] public bool IsPrefixEnabled { get; set; }
-        [Reactive] public bool IsUpperCase { get; set; }
+        [Reactive] public partial bool IsDoubleOutputEnabled { get; set; }
+        [Reactive] public partial bool IsTagFamilyEnabled { get; set; }
+        [Reactive] public partial bool IsLeadingZeroDisabled { get; set; }
+        [Reactive] public partial bool IsPrefixEnabled { get; set; }
+        [Reactive] public partial bool IsUpperCase { get; set; }
 
 
         public void ReadFormatSettings()
@@ -144,7 +145,7 @@ namespace USBHIDConfig.Core.ViewModels
 
             var parameters = Locator.Current.GetService<MenuViewModel>();
             var hid = App.container.Resolve<IHidController>(
-                new NamedParameter("vendorIds", new[] {Settings.Default.VendorID}),
+                new NamedParameter("vendorIds", new[] {(int)Settings.Default.VendorID}),
                 new NamedParameter("productIds", Settings.Default.ProductIDs));
             hid.Add(getTagFormatUppercase);
             hid.Add(getTagFormatOutFormat);

@@ -1,13 +1,13 @@
 using System.Collections.Generic;
 using NLog;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using ZCHIDConfig;
 using ZCHIDConfig.commands;
 
 namespace USBHIDConfig.Core.ViewModels
 {
-    public abstract class TagBaseViewModel : BaseViewModel
+    public abstract partial class TagBaseViewModel : BaseViewModel
     {
         private int m_beginIndex;
 
@@ -18,7 +18,7 @@ namespace USBHIDConfig.Core.ViewModels
         {
         }
         [Reactive]
-        public bool IsEnabled { get; set; }
+        public partial bool IsEnabled { get; set; }
 
         public int BeginIndex
         {
@@ -64,10 +64,10 @@ namespace USBHIDConfig.Core.ViewModels
                     switch (cmd.Option)
                     {
                         case 2:
-                            m_beginIndex = cmd.Value;
+                            BeginIndex = cmd.Value + 1;
                             break;
                         case 3:
-                            m_endIndex = cmd.Value;
+                            EndIndex = cmd.Value + 1;
                             break;
                         default:
                             Logger.Error($"Option {cmd.Option} not known.");
@@ -80,10 +80,10 @@ namespace USBHIDConfig.Core.ViewModels
                     switch (cmd.Option)
                     {
                         case 3:
-                            m_beginIndex = cmd.Value;
+                            BeginIndex = cmd.Value + 1;
                             break;
                         case 4:
-                            m_endIndex = cmd.Value;
+                            EndIndex = cmd.Value + 1;
                             break;
                         default:
                             Logger.Error($"Option {cmd.Option} not known.");

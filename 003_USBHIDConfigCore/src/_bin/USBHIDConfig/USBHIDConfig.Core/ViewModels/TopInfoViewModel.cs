@@ -56,7 +56,7 @@ namespace USBHIDConfig.Core.ViewModels
             get
             {
                 return App.container.Resolve<ZCHIDConfig.interfaces.IHidController>(
-                    new NamedParameter("vendorIds", new[] {Settings.Default.VendorID}),
+                    new NamedParameter("vendorIds", new[] {(int)Settings.Default.VendorID}),
                     new NamedParameter("productIds", Settings.Default.ProductIDs));
             }
 
@@ -103,6 +103,7 @@ namespace USBHIDConfig.Core.ViewModels
                 var getSerial = HIDConfigCommand.Create(HidConfigCommandType.GetSerial, false);
                 getSerial.ResponseReceived += OnHidCommandResponseReceived;
                 var getSupportedTags = HIDConfigCommand.Create(HidConfigCommandType.GetSupportedTags, false);
+                getSupportedTags.ResponseReceived += OnHidCommandResponseReceived;
                 var EnableDownload =  HIDConfigCommand.Create(HidConfigCommandType.EnableDownload, false);
                 EnableDownload.ResponseReceived += OnHidCommandResponseReceived;
 
