@@ -22,7 +22,7 @@ namespace CompiledAvaloniaXaml {
     [EditorBrowsable(EditorBrowsableState.Never)]
     internal partial class GroupBoxTheme {
         public static void PopulateStyles(System.IServiceProvider provideValueTarget, global::Avalonia.Styling.Styles rootInstance) {
-            XamlIlContext.Context<global::Avalonia.Styling.Styles> context = new XamlIlContext.Context<global::Avalonia.Styling.Styles>(provideValueTarget, new object[] { StylesTargetProvider.Singleton }, "avares://Avalonia.Controlz/Styles/Controls/GroupBox.xaml");
+            XamlIlContext.Context<global::Avalonia.Styling.Styles> context = new XamlIlContext.Context<global::Avalonia.Styling.Styles>(provideValueTarget, new object[] { SharedServiceInstances.Singleton }, "avares://Avalonia.Controlz/Styles/Controls/GroupBox.xaml");
             context.RootObject = rootInstance;
             context.IntermediateRoot = rootInstance;
             global::Avalonia.Styling.Styles __root = rootInstance;

@@ -64,11 +64,11 @@ partial class GroupBoxTheme
             global::Avalonia.Controlz.Controls.TickBar tickBar12 = new global::Avalonia.Controlz.Controls.TickBar();
             global::Avalonia.Controlz.Controls.TickBar contextRoot13 = tickBar12;
             ((global::System.ComponentModel.ISupportInitialize)(contextRoot13)).BeginInit();
-            global::Avalonia.Controls.IControl local14 = tickBar12;
+            global::Avalonia.Controls.Control local14 = tickBar12;
             global::Avalonia.Controls.Controls controls33 = ((global::Avalonia.Controls.Panel)local11).Children;
             {
-                local14 = (global::Avalonia.Controls.IControl)(local14);
-                ((global::Avalonia.Collections.AvaloniaList<global::Avalonia.Controls.IControl>)(global::System.Object)controls33).Add(local14);
+                local14 = (global::Avalonia.Controls.Control)(local14);
+                ((global::Avalonia.Collections.AvaloniaList<global::Avalonia.Controls.Control>)(global::System.Object)controls33).Add(local14);
             }
             global::Avalonia.Controls.Grid local16 = local11;
             global::Avalonia.Controlz.Controls.TickBar local15 = contextRoot13;
@@ -95,7 +95,7 @@ partial class GroupBoxTheme
             ;
             local18.Placement = global::Avalonia.Controlz.Controls.TickBarPlacement.Top;
             global::Avalonia.Controlz.Controls.TickBar local26 = local18;
-            global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension28 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("HorizontalThumbWidth")) ;
+            global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension28 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("HorizontalThumb.Width")) ;
             xLocalContext.ProvideTargetProperty = global::Avalonia.Controlz.Controls.TickBar.ReservedSpaceProperty;
             global::Avalonia.Data.IBinding binding34 = dynamicResourceExtension28.ProvideValue((global::System.IServiceProvider)((XamlIlContext.Context<global::Avalonia.Styling.Styles>)xLocalContext));
             ;
@@ -123,7 +123,7 @@ partial class GroupBoxTheme
             global::Avalonia.Data.IBinding binding39 = new global::Avalonia.Data.TemplateBinding(Avalonia.Controlz.Controls.SliderEx.SelectionStartProperty).ProvideValue();
             global::Avalonia.AvaloniaObjectExtensions.Bind(local38, global::Avalonia.Controlz.Controls.TickBar.SelectionStartProperty, binding39)
             ;
-            local18.IsVisible = false;
+            local18.SetValue(global::Avalonia.Visual.IsVisibleProperty, false, global::Avalonia.Data.BindingPriority.Template);
             xLocalContext.PopParent();
             ((global::System.ComponentModel.ISupportInitialize)(contextRoot13)).EndInit();
             global::Avalonia.Controls.Grid local40 = local0;
@@ -133,8 +133,8 @@ partial class GroupBoxTheme
             local14 = tickBar41;
             global::Avalonia.Controls.Controls controls73 = ((global::Avalonia.Controls.Panel)local40).Children;
             {
-                local14 = (global::Avalonia.Controls.IControl)(local14);
-                ((global::Avalonia.Collections.AvaloniaList<global::Avalonia.Controls.IControl>)(global::System.Object)controls73).Add(local14);
+                local14 = (global::Avalonia.Controls.Control)(local14);
+                ((global::Avalonia.Collections.AvaloniaList<global::Avalonia.Controls.Control>)(global::System.Object)controls73).Add(local14);
             }
             global::Avalonia.Controls.Grid local43 = local40;
             contextRoot13 = contextRoot42;
@@ -161,7 +161,7 @@ partial class GroupBoxTheme
             ;
             local45.Placement = global::Avalonia.Controlz.Controls.TickBarPlacement.Bottom;
             global::Avalonia.Controlz.Controls.TickBar local53 = local45;
-            global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension55 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("HorizontalThumbWidth")) ;
+            global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension dynamicResourceExtension55 = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension((object)("HorizontalThumb.Width")) ;
             xLocalContext.ProvideTargetProperty = global::Avalonia.Controlz.Controls.TickBar.ReservedSpaceProperty;
             global::Avalonia.Data.IBinding binding61 = dynamicResourceExtension55.ProvideValue((global::System.IServiceProvider)((XamlIlContext.Context<global::Avalonia.Styling.Styles>)xLocalContext));
             ;
@@ -189,7 +189,7 @@ partial class GroupBoxTheme
             global::Avalonia.Data.IBinding binding67 = new global::Avalonia.Data.TemplateBinding(Avalonia.Controlz.Controls.SliderEx.TickFrequencyProperty).ProvideValue();
             global::Avalonia.AvaloniaObjectExtensions.Bind(local66, global::Avalonia.Controlz.Controls.TickBar.TickFrequencyProperty, binding67)
             ;
-            local45.IsVisible = false;
+            local45.SetValue(global::Avalonia.Visual.IsVisibleProperty, false, global::Avalonia.Data.BindingPriority.Template);
             xLocalContext.PopParent();
             ((global::System.ComponentModel.ISupportInitialize)(contextRoot42)).EndInit();
             global::Avalonia.Controls.Grid local68 = local0;
@@ -199,8 +199,8 @@ partial class GroupBoxTheme
             local14 = border69;
             global::Avalonia.Controls.Controls controls86 = ((global::Avalonia.Controls.Panel)local68).Children;
             {
-                local14 = (global::Avalonia.Controls.IControl)(local14);
-                ((global::Avalonia.Collections.AvaloniaList<global::Avalonia.Controls.IControl>)(global::System.Object)controls86).Add(local14);
+                local14 = (global::Avalonia.Controls.Control)(local14);
+                ((global::Avalonia.Collections.AvaloniaList<global::Avalonia.Controls.Control>)(global::System.Object)controls86).Add(local14);
             }
             global::Avalonia.Controls.Grid local71 = local68;
             global::Avalonia.Controls.Border local72 = contextRoot70;
@@ -220,8 +220,8 @@ partial class GroupBoxTheme
             local14 = track75;
             global::Avalonia.Controls.Controls controls90 = ((global::Avalonia.Controls.Panel)local74).Children;
             {
-                local14 = (global::Avalonia.Controls.IControl)(local14);
-                ((global::Avalonia.Collections.AvaloniaList<global::Avalonia.Controls.IControl>)(global::System.Object)controls90).Add(local14);
+                local14 = (global::Avalonia.Controls.Control)(local14);
+                ((global::Avalonia.Collections.AvaloniaList<global::Avalonia.Controls.Control>)(global::System.Object)controls90).Add(local14);
             }
             global::Avalonia.Controls.Grid local77 = local74;
             global::Avalonia.Controls.Primitives.Track local78 = contextRoot76;
@@ -257,7 +257,7 @@ partial class GroupBoxTheme
             global::Avalonia.Data.IBinding binding93 = binding92;
             global::Avalonia.AvaloniaObjectExtensions.Bind(local90, global::Avalonia.Controls.Primitives.TemplatedControl.ForegroundProperty, binding93)
             ;
-            local88.Classes = global::Avalonia.Controls.Classes.Parse(("HorizontalTrackValue"));
+            local88.Classes.Add("HorizontalTrackValue");
             local88.Command = (global::System.Windows.Input.ICommand)global::Avalonia.Controlz.Controls.SliderEx.DecreaseLargeCommand;
             xLocalContext.PopParent();
             ((global::System.ComponentModel.ISupportInitialize)(contextRoot84)).EndInit();
@@ -284,7 +284,7 @@ partial class GroupBoxTheme
             global::Avalonia.Data.IBinding binding104 = binding103;
             global::Avalonia.AvaloniaObjectExtensions.Bind(local101, global::Avalonia.Controls.Primitives.TemplatedControl.ForegroundProperty, binding104)
             ;
-            local99.Classes = global::Avalonia.Controls.Classes.Parse(("HorizontalTrack"));
+            local99.Classes.Add("HorizontalTrack");
             local99.Command = (global::System.Windows.Input.ICommand)global::Avalonia.Controlz.Controls.SliderEx.IncreaseLargeCommand;
             xLocalContext.PopParent();
             ((global::System.ComponentModel.ISupportInitialize)(contextRoot96)).EndInit();
@@ -330,7 +330,7 @@ partial class GroupBoxTheme
             global::Avalonia.AvaloniaObjectExtensions.Bind(local121, global::Avalonia.Controls.Primitives.TemplatedControl.BackgroundProperty, binding124)
             ;
             local111.BorderThickness = new global::Avalonia.Thickness(1d, 0d, 1d, 0d);
-            local111.Classes = global::Avalonia.Controls.Classes.Parse(("Slider"));
+            local111.Classes.Add("Slider");
             xLocalContext.PopParent();
             ((global::System.ComponentModel.ISupportInitialize)(contextRoot107)).EndInit();
             xLocalContext.PopParent();

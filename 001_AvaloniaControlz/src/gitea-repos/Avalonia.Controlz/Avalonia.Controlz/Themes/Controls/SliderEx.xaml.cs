@@ -130,7 +130,7 @@ namespace CompiledAvaloniaXaml
                 context.PushParent(setter);
                 setter.Property = property;
                 var extension = new DynamicResourceExtension(resourceKey);
-                context.ProvideTargetProperty = XamlIlHelpers.bq();
+                context.ProvideTargetProperty = XamlIlHelpers.GetProvideTargetProperty();
                 setter.Value = extension.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 context.PopParent();
