@@ -10,6 +10,7 @@ using NLog;
 using ReactiveUI;
 using Splat;
 using Splat.Autofac;
+using USBHIDConfig.Avalonia.Ext;
 using USBHIDConfig.Avalonia.Services;
 using USBHIDConfig.Core;
 using USBHIDConfig.Core.Interfaces;
@@ -43,10 +44,11 @@ namespace USBHIDConfig.Avalonia
         public static void Main(string[] args)
         {
             var mutex = new Mutex(false, typeof(Program).FullName);
+            var ownsMutex = false;
             try
             {
                 // Prevents having several instances running
-                if (!mutex.WaitOne(TimeSpan.FromSeconds(2), true))
+                if (!(ownsMutex = mutex.WaitOne(TimeSpan.FromSeconds(2), true)))
                 {
                     // Can't alert because i18n may not initialize in time
                     return;
@@ -85,7 +87,11 @@ namespace USBHIDConfig.Avalonia
             }
             finally
             {
-                mutex.ReleaseMutex();
+                if (ownsMutex)
+                {
+                    mutex.ReleaseMutex();
+                }
+
                 mutex.Dispose();
                 LogManager.Shutdown();
             }
@@ -95,7 +101,7 @@ namespace USBHIDConfig.Avalonia
         {
             return AppBuilder
                 .Configure<global::USBHIDConfig.Avalonia.App>()
-                .LogToTrace()
+                .LogToNLog()
                 .UsePlatformDetect();
         }
 
