@@ -36,6 +36,25 @@ namespace USBHIDConfig.Tests
         }
 
         [AvaloniaFact]
+        public void AfterAMifareDownloadTheWindowShowsTheMifareTabWithTheReadersChoices()
+        {
+            Start();
+            ConnectReader("mifare-reader.xml");
+            var window = new MainWindow();
+            window.Show();
+            var main = Get<MainWindowViewModel>();
+            main.TopInfoViewModel.DownloadConfigCommand.Execute(null);
+            Until(() => main.TopInfoViewModel.DeviceSerial == "200517" && !main.IsBusy, "the download");
+
+            var tabs = window.GetVisualDescendants().OfType<TabControl>().Single();
+            Assert.Equal(new[] { true, true, false, false, false, false }, tabs.Items.Cast<TabItem>().Select(t => t.IsVisible));
+            tabs.SelectedIndex = 1;
+            Dispatcher.UIThread.RunJobs();
+            Assert.Equal("7 bytes", (window.GetVisualDescendants().OfType<MifareView>().Single().GetVisualDescendants().OfType<ComboBox>().Single().SelectedItem as Core.Model.UidLength)?.DisplayText);
+            Assert.Equal("Decimal", main.OutputFormatViewModel.SelectedOutputFormat.DisplayText);
+        }
+
+        [AvaloniaFact]
         public void LogFileGetsTheProgramsLinesAndAvaloniasWarnings()
         {
             Start();
