@@ -77,18 +77,24 @@ namespace USBHIDConfig.Tests
         }
 
         [AvaloniaFact]
-        public void DraggingTheThumbMovesTheValue()
+        public void ClickingTheTrackThenDraggingTheThumbMoveTheValue()
         {
-            var slider = new SliderEx { Width = 210, Maximum = 10, Value = 0 };
+            var slider = new SliderEx { Width = 210, Maximum = 10, Value = 0, LargeChange = 5 };
             var window = Show(new GroupBox { Header = "H", Content = slider });
+            Point Thumb() => Part<Thumb>(slider, "HorizontalThumb").TranslatePoint(new Point(5, 8), window)!.Value;
+            var track = Thumb() + new Point(150, 0);
+
+            window.MouseDown(track, MouseButton.Left);
+            window.MouseUp(track, MouseButton.Left);
+            Assert.Equal(5, slider.Value);
+
+            Dispatcher.UIThread.RunJobs();
             AvaloniaHeadlessPlatform.ForceRenderTimerTick();
-            var start = Part<Thumb>(slider, "HorizontalThumb").TranslatePoint(new Point(5, 8), window)!.Value;
-
+            var start = Thumb();
             window.MouseDown(start, MouseButton.Left);
-            window.MouseMove(start + new Point(100, 0));
-            window.MouseUp(start + new Point(100, 0), MouseButton.Left);
-
-            Assert.Equal(5, slider.Value, 3);
+            window.MouseMove(start - new Point(50, 0));
+            window.MouseUp(start - new Point(50, 0), MouseButton.Left);
+            Assert.Equal(2.5, slider.Value, 3);
         }
 
         [AvaloniaFact]

@@ -1,5 +1,7 @@
 namespace Avalonia.Controlz
 {
+    using Avalonia.Media;
+    using Avalonia.Media.Immutable;
     using Avalonia.Styling;
     using CompiledAvaloniaXaml;
 
@@ -8,6 +10,8 @@ namespace Avalonia.Controlz
     {
         public ControlzStyles()
         {
+            // The slider's thumb under the pointer: a key that the Simple theme does not hold.
+            this.Resources.Add("ThemeControlHighlightBrush", new ImmutableSolidColorBrush(Color.FromRgb(0x5A, 0x5A, 0x5A)));
             GroupBoxTheme.PopulateStyles(null, this);
             GroupBoxTheme.PopulateSliderExStyles(null, this);
         }
