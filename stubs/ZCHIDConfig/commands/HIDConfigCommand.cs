@@ -27,9 +27,6 @@ namespace ZCHIDConfig.commands
             HidConfigCommandType.GetSupportedTags => new HIDConfigCommandGetSupportedTags(),
             HidConfigCommandType.SetSupportedTags => new HIDConfigCommandSetSupportedTags(),
             HidConfigCommandType.DisableDownload => new HidConfigCommandDisableDownload(),
-            HidConfigCommandType.GetTagOption or HidConfigCommandType.SetTagOption
-                or HidConfigCommandType.GetTagFormat or HidConfigCommandType.SetTagFormat
-                => throw new ArgumentException($"{type} is made by its own Create method", nameof(type)),
             _ => new HIDConfigCommand(type, enable),
         };
 

@@ -1,6 +1,7 @@
 namespace Avalonia.Controlz.Controls
 {
     using System;
+    using System.Reactive.Disposables;
     using System.Windows.Input;
     using Avalonia.Collections;
     using Avalonia.Controls;
@@ -102,11 +103,6 @@ namespace Avalonia.Controlz.Controls
         {
             this.PseudoClasses.Set(":horizontal", this.Orientation == Orientation.Horizontal);
             this.PseudoClasses.Set(":vertical", this.Orientation == Orientation.Vertical);
-        }
-
-        private sealed class CompositeDisposable(params IDisposable[] items) : IDisposable
-        {
-            public void Dispose() => Array.ForEach(items, i => i.Dispose());
         }
 
         private sealed class LargeChangeCommand(int direction) : ICommand

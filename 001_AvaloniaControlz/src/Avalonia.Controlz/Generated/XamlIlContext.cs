@@ -27,11 +27,8 @@ namespace CompiledAvaloniaXaml
             {
                 this.m_parent = parent;
                 this.m_staticProviders = staticProviders ?? [];
-                this.BaseUri = baseUri;
                 this.AvaloniaNameScope = parent?.GetService(typeof(INameScope)) as INameScope ?? new NameScope();
             }
-
-            public string BaseUri { get; }
 
             public TTarget RootObject { get; set; }
 
