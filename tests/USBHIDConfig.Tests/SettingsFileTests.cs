@@ -80,18 +80,20 @@ namespace USBHIDConfig.Tests
         }
 
         [AvaloniaFact]
-        public void SaveWithNoFileYetAsksForOne()
+        public void SaveWithNoFileYetAsksForOneAndThenOffersSaveAs()
         {
             Start();
             var path = TempFile(".xml");
             SaveDialog.WasAsked = false;
             SaveDialog.FilePath = path;
 
-            Get<MainWindowViewModel>().MenuViewModel.SaveFileCommand.Execute(null);
+            var menu = Get<MainWindowViewModel>().MenuViewModel;
+            menu.SaveFileCommand.Execute(null);
             Until(() => File.Exists(path), "the save");
 
             Assert.True(SaveDialog.WasAsked);
             Assert.Contains("<DeviceSettings", File.ReadAllText(path));
+            Until(() => menu.SaveFileAsCommand.CanExecute(null), "save as to be offered for the new file");
         }
 
         [AvaloniaTheory]

@@ -2,6 +2,7 @@ namespace USBHIDConfig.Core.ViewModels
 {
     using System;
     using System.Reactive;
+    using System.Threading.Tasks;
     using System.Windows.Input;
     using Avalonia;
     using Avalonia.Controls.ApplicationLifetimes;
@@ -52,8 +53,8 @@ namespace USBHIDConfig.Core.ViewModels
             });
             var hasFilePath = this.WhenAnyValue(
                 x => x.FilePath,
-                (string? fp) => !string.IsNullOrEmpty(fp) && System.IO.File.Exists(fp));
-            this.SaveFileAsCommand = ReactiveCommand.CreateFromTask(async () => this.DoSaveAs(), hasFilePath);
+                (string? fp) => !string.IsNullOrEmpty(fp));
+            this.SaveFileAsCommand = ReactiveCommand.CreateFromTask(this.DoSaveAs, hasFilePath);
             this.SaveFileCommand = ReactiveCommand.CreateFromTask(async () =>
             {
                 if (!string.IsNullOrEmpty(this.FilePath))
@@ -62,7 +63,7 @@ namespace USBHIDConfig.Core.ViewModels
                 }
                 else
                 {
-                    this.DoSaveAs();
+                    await this.DoSaveAs();
                 }
             });
             this.CloseCommand = ReactiveCommand.Create(this.DoClose);
@@ -124,7 +125,7 @@ namespace USBHIDConfig.Core.ViewModels
             this.SaveSettings?.Invoke(this, e);
         }
 
-        private async void DoSaveAs()
+        private async Task DoSaveAs()
         {
             this.m_saveFileDialogService.Title = this.TextSource.GetText("SaveFileAsTitle");
             this.m_saveFileDialogService.InitialFilePath = this.FilePath;
