@@ -105,7 +105,7 @@ namespace USBHIDConfig.Core.ViewModels
         {
             this.Logger.Trace("Start loading settings");
             DeviceSettings settings = null;
-            if (e.EndsWith("xml"))
+            if (e.EndsWith("xml", StringComparison.OrdinalIgnoreCase))
             {
                 this.Logger.Debug("Loading from xml");
                 settings = DeviceSettings.ParseXml(e);
