@@ -20,10 +20,11 @@ namespace USBHIDConfig.Core.ViewModels
             set => this.RaiseAndSetIfChanged(ref m_hasDevice, value);
         }
 
+        private System.Windows.Input.ICommand m_uploadConfigCommand;
         [UsedImplicitly]
         public System.Windows.Input.ICommand UploadConfigCommand 
         {
-        get => ReactiveCommand.CreateFromTask(UploadConfigAsync, this.WhenAnyValue(x => x.HasDevice) );
+        get => m_uploadConfigCommand ??= ReactiveCommand.CreateFromTask(UploadConfigAsync, this.WhenAnyValue(x => x.HasDevice) );
         }
 
         private string m_statusLine;
