@@ -108,7 +108,7 @@ namespace CompiledAvaloniaXaml {
             Avalonia.Markup.Xaml.Templates.ControlTemplate __item11 = new global::Avalonia.Markup.Xaml.Templates.ControlTemplate();
             Avalonia.Markup.Xaml.Templates.ControlTemplate __parent10 = __item11; // <ControlTemplate>
             context.PushParent(__parent10);
-            __parent10.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV1(XamlClosure_1_dup1.Build, context);
+            __parent10.Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV1(GroupBoxTemplate.Build, context);
             context.PopParent();
             __parent9.Value = __item11;
             context.PopParent();

@@ -33,7 +33,7 @@ namespace CompiledAvaloniaXaml
             // Thumb.Slider
             var thumbStyle = new Style { Selector = Selectors.Class(Selectors.OfType(null, typeof(Thumb)), "Slider") };
             thumbStyle.Setters.Add(new Setter { Property = TemplatedControl.BorderThicknessProperty, Value = new Thickness(0d, 0d, 0d, 0d) });
-            thumbStyle.Setters.Add(CreateTemplateSetter(XamlClosure_1_dup2.Build));
+            thumbStyle.Setters.Add(CreateTemplateSetter(SliderThumbTemplate.Build));
             styles.Add(thumbStyle);
 
             // Track buttons

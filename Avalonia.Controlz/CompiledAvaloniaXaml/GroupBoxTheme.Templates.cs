@@ -41,7 +41,7 @@ namespace CompiledAvaloniaXaml
         }
 
         /// <summary>GroupBox: the header, in a ContentControl named HeaderContent, above the content, in a box.</summary>
-        private class XamlClosure_1_dup1
+        private class GroupBoxTemplate
         {
             public static object Build(IServiceProvider provider)
             {
@@ -69,7 +69,7 @@ namespace CompiledAvaloniaXaml
         }
 
         /// <summary>The slider's thumb: a box in its Background, BorderBrush and BorderThickness.</summary>
-        private class XamlClosure_1_dup2
+        private class SliderThumbTemplate
         {
             public static object Build(IServiceProvider provider)
             {
