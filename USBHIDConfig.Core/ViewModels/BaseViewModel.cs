@@ -39,11 +39,10 @@ namespace USBHIDConfig.Core.ViewModels
             {
                 searchKey = m_namespace + "." + searchKey;
             }
-            var res = USBHIDConfig.Core.i18n.Strings.ResourceManager?.GetString(
+            return USBHIDConfig.Core.i18n.Strings.ResourceManager?.GetString(
                 searchKey,
                 System.Globalization.CultureInfo.CurrentUICulture
             );
-            return res != null ? res : null;
         }
     }
 }

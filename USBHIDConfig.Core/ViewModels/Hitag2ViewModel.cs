@@ -24,11 +24,7 @@ namespace USBHIDConfig.Core.ViewModels
             Logger.Trace($"Create {GetType().Name}");
         }
 
-        private bool m_reverseBytesEnabled;
-
         [Reactive] public partial bool ReverseBytesEnabled { get; set; }
-
-        private bool m_prependFamilyIdEnabled;
 
         public void ReadDeviceSettings()
         {

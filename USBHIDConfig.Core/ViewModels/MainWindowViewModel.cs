@@ -8,11 +8,13 @@ namespace USBHIDConfig.Core.ViewModels
     using NLog;
     using ReactiveUI;
     using ReactiveUI.SourceGenerators;
+    using Splat;
     using ZCHIDConfig;
     using ZCHIDConfig.commands;
     using ZCHIDConfig.interfaces;
     using ZCHIDConfig.settings;
     using ZCHIDConfig.utils;
+    using ILogger = NLog.ILogger;
 
     public partial class MainWindowViewModel : BaseViewModel
     {
@@ -148,7 +150,7 @@ namespace USBHIDConfig.Core.ViewModels
             await Task.Run(
                 () =>
                 {
-                    var controller = Splat.DependencyResolverMixins.GetService<IHidController>(Splat.Locator.Current);
+                    var controller = Locator.Current.GetService<IHidController>();
                     if (!controller.Open())
                     {
                         this.Logger.Error("Device not connected");
@@ -159,7 +161,6 @@ namespace USBHIDConfig.Core.ViewModels
                     }
 
                     controller.AddRange(this.GetCommands());
-                    return;
                 },
                 arg);
         }

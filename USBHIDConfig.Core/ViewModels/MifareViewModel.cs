@@ -86,28 +86,28 @@ public class MifareViewModel : TagBaseViewModel, IDeviceSettings
         var hidController = Locator.Current.GetService<IHidController>();
 
         //Get mifare
-        HIDConfigCommandGetTagOption uic =
+        HIDConfigCommandGetTagOption cmdUidLength =
             HIDConfigCommand.CreateGetTagOption(TagOptType.MIFARE, (byte)MifareConfigOption.UID_LENGTH);
-        HIDConfigCommandGetTagOption allc =
+        HIDConfigCommandGetTagOption cmdSelectAll =
             HIDConfigCommand.CreateGetTagOption(TagOptType.MIFARE, (byte)MifareConfigOption.SELECT_ALL);
-        HIDConfigCommandGetTagOption bic = HIDConfigCommand.CreateGetTagOption(TagOptType.MIFARE, (byte)MifareConfigOption.BEGIN_INDEX);
-        HIDConfigCommandGetTagOption eic = HIDConfigCommand.CreateGetTagOption(TagOptType.MIFARE, (byte)MifareConfigOption.END_INDEX);
-        HIDConfigCommandGetTagOption obh = HIDConfigCommand.CreateGetTagOption(TagOptType.MIFARE, (byte)MifareConfigOption.FILP_ORDER);
-        HIDConfigCommandGetTagOption ccb = HIDConfigCommand.CreateGetTagOption(TagOptType.MIFARE, (byte)MifareConfigOption.MOVE_REGION);
+        HIDConfigCommandGetTagOption cmdBeginIndex = HIDConfigCommand.CreateGetTagOption(TagOptType.MIFARE, (byte)MifareConfigOption.BEGIN_INDEX);
+        HIDConfigCommandGetTagOption cmdEndIndex = HIDConfigCommand.CreateGetTagOption(TagOptType.MIFARE, (byte)MifareConfigOption.END_INDEX);
+        HIDConfigCommandGetTagOption cmdFlipOrder = HIDConfigCommand.CreateGetTagOption(TagOptType.MIFARE, (byte)MifareConfigOption.FILP_ORDER);
+        HIDConfigCommandGetTagOption cmdMoveRegion = HIDConfigCommand.CreateGetTagOption(TagOptType.MIFARE, (byte)MifareConfigOption.MOVE_REGION);
 
-        uic.ResponseReceived += OnGetOptionResponseReceived;
-        allc.ResponseReceived += OnGetOptionResponseReceived;
-        bic.ResponseReceived += OnHidCommandGetResponse;
-        eic.ResponseReceived += OnHidCommandGetResponse;
-        obh.ResponseReceived += OnGetOptionResponseReceived;
-        ccb.ResponseReceived += OnGetOptionResponseReceived;
+        cmdUidLength.ResponseReceived += OnGetOptionResponseReceived;
+        cmdSelectAll.ResponseReceived += OnGetOptionResponseReceived;
+        cmdBeginIndex.ResponseReceived += OnHidCommandGetResponse;
+        cmdEndIndex.ResponseReceived += OnHidCommandGetResponse;
+        cmdFlipOrder.ResponseReceived += OnGetOptionResponseReceived;
+        cmdMoveRegion.ResponseReceived += OnGetOptionResponseReceived;
 
-        hidController.Add(uic);
-        hidController.Add(allc);
-        hidController.Add(bic);
-        hidController.Add(eic);
-        hidController.Add(obh);
-        hidController.Add(ccb);
+        hidController.Add(cmdUidLength);
+        hidController.Add(cmdSelectAll);
+        hidController.Add(cmdBeginIndex);
+        hidController.Add(cmdEndIndex);
+        hidController.Add(cmdFlipOrder);
+        hidController.Add(cmdMoveRegion);
 
         Logger.Trace("Exit ReadDeviceSettings");
     }
@@ -124,7 +124,7 @@ public class MifareViewModel : TagBaseViewModel, IDeviceSettings
             return;
         }
 
-        switch ((int)EndIndex)
+        switch (EndIndex)
         {
             case 4:
             case 7:

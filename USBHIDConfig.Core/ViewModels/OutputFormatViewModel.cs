@@ -143,7 +143,7 @@ namespace USBHIDConfig.Core.ViewModels
                 = HIDConfigCommand.CreateGetTagFormat(FormatType.KeyboardLayout);
             getTagFormatKeyboardLayout.ResponseReceived += OnHidCommandResponseReceived;
 
-            var parameters = Locator.Current.GetService<MenuViewModel>();
+            var menuViewModel = Locator.Current.GetService<MenuViewModel>();
             var hid = App.container.Resolve<IHidController>(
                 new NamedParameter("vendorIds", new[] {(int)Settings.Default.VendorID}),
                 new NamedParameter("productIds", Settings.Default.ProductIDs));
@@ -155,7 +155,7 @@ namespace USBHIDConfig.Core.ViewModels
             hid.Add(getTagFormatDoubleOutput);
             hid.Add(getTagFormatBuzzerTime);
             hid.Add(getTagFormatKeyboardLayout);
-            if (parameters.IsMulti)
+            if (menuViewModel.IsMulti)
             {
                 hid.Add(getTagFormatTagFamilyCode);
             }

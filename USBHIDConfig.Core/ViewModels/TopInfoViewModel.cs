@@ -6,7 +6,6 @@ using Avalonia.Threading;
 using NLog;
 using ReactiveUI;
 using Splat;
-using USBHIDConfig.Core.ViewModels;
 using ZCHIDConfig;
 using ZCHIDConfig.commands;
 using ILogger = NLog.ILogger;
@@ -67,9 +66,9 @@ namespace USBHIDConfig.Core.ViewModels
             Logger.Debug("Download config");
             arg.ThrowIfCancellationRequested();
 
-            var mvm = Locator.Current.GetService<MainWindowViewModel>();
-            mvm.BusyText = TextSource.GetText("ReadSettings");
-            mvm.IsBusy = true;
+            var mainWindowViewModel = Locator.Current.GetService<MainWindowViewModel>();
+            mainWindowViewModel.BusyText = TextSource.GetText("ReadSettings");
+            mainWindowViewModel.IsBusy = true;
 
             await Task.Run(() =>
             {
@@ -77,22 +76,21 @@ namespace USBHIDConfig.Core.ViewModels
                 hid.CommandsFinished -= HidOnCommandsFinished;
                 hid.CommandsFinished += HidOnCommandsFinished;
 
-                var result = hid.Open();
-                if (result == false)
+                if (!hid.Open())
                 {
                     Logger.Error("No device found.");
-                    mvm.BusyText = TextSource.GetText("ErrorNoDeviceFound");
+                    mainWindowViewModel.BusyText = TextSource.GetText("ErrorNoDeviceFound");
                     Task.Delay(TimeSpan.FromSeconds(1)).Wait();
-                    Dispatcher.UIThread.InvokeAsync<bool>(
-                        () => { return mvm.IsBusy = false; },
+                    Dispatcher.UIThread.InvokeAsync(
+                        () => mainWindowViewModel.IsBusy = false,
                         DispatcherPriority.Normal);
                     return;
                 }
 
-                var dv = Locator.Current.GetService<TopInfoViewModel>();
+                var topInfoViewModel = Locator.Current.GetService<TopInfoViewModel>();
 
-                dv.Pid = System.Convert.ToString(hid.Device.ProductID);
-                dv.DeviceDescription = hid.Device.GetProductName();
+                topInfoViewModel.Pid = System.Convert.ToString(hid.Device.ProductID);
+                topInfoViewModel.DeviceDescription = hid.Device.GetProductName();
                 Logger.Info("Start reading settings from device");
 
                 var login = HIDConfigCommand.Create(HidConfigCommandType.Login, false) as HIDConfigCommandLogin;
@@ -104,21 +102,21 @@ namespace USBHIDConfig.Core.ViewModels
                 getSerial.ResponseReceived += OnHidCommandResponseReceived;
                 var getSupportedTags = HIDConfigCommand.Create(HidConfigCommandType.GetSupportedTags, false);
                 getSupportedTags.ResponseReceived += OnHidCommandResponseReceived;
-                var EnableDownload =  HIDConfigCommand.Create(HidConfigCommandType.EnableDownload, false);
-                EnableDownload.ResponseReceived += OnHidCommandResponseReceived;
+                var enableDownload = HIDConfigCommand.Create(HidConfigCommandType.EnableDownload, false);
+                enableDownload.ResponseReceived += OnHidCommandResponseReceived;
 
                 hid.Add(login);
                 hid.Add(getVersion);
                 hid.Add(getSerial);
                 hid.Add(getSupportedTags);
-                hid.Add(EnableDownload);
+                hid.Add(enableDownload);
             });
         }
 
         private void HidOnCommandsFinished(object sender, EventArgs e)
         {
-            var mvm = Locator.Current.GetService<MainWindowViewModel>();
-            mvm.IsBusy = false;
+            var mainWindowViewModel = Locator.Current.GetService<MainWindowViewModel>();
+            mainWindowViewModel.IsBusy = false;
         }
 
 
@@ -126,7 +124,7 @@ namespace USBHIDConfig.Core.ViewModels
         {
             Logger.Info("Command response");
             Logger.Info($"Sender {sender.GetType()}");
-            var parameters = Locator.Current.GetService<MenuViewModel>();
+            var menuViewModel = Locator.Current.GetService<MenuViewModel>();
 
             if (sender is HIDConfigCommandGetSerial serial)
             {
@@ -137,11 +135,11 @@ namespace USBHIDConfig.Core.ViewModels
                 DeviceVersion = $"V {version.Version / 16}.{version.Version % 16}";
                 if (version.Frequency == HidConfigFreqType.MultiCard)
                 {
-                    parameters.IsMulti = true;
+                    menuViewModel.IsMulti = true;
                 }
                 else
                 {
-                    parameters.IsMifare = true;
+                    menuViewModel.IsMifare = true;
                 }
             }
             else if (sender is HIDConfigCommandGetSupportedTags supportedTags)
@@ -149,7 +147,7 @@ namespace USBHIDConfig.Core.ViewModels
                 // New request to get configuration command
                 // The tag configuration (em4x02, hitag1, hitag2 depends on the supported tags
                 // Fills the properties if IsEnabled and configuration options if it is
-                if (parameters.IsMifare) {
+                if (menuViewModel.IsMifare) {
                     if ((supportedTags.SupportedTags & 1) == 1)
                     {
                         var card = Locator.Current.GetService<MifareViewModel>();
@@ -160,7 +158,7 @@ namespace USBHIDConfig.Core.ViewModels
                         var card = Locator.Current.GetService<MifareViewModel>();
                         card.IsEnabled = false;
                     }
-                } else if(parameters.IsMulti) {
+                } else if(menuViewModel.IsMulti) {
                     if ((supportedTags.SupportedTags & 1) == 1)
                     {
                         var card = Locator.Current.GetService<EM4x02ViewModel>();
